@@ -27,7 +27,7 @@ namespace GLExtract
                 // names the table and the CSV file, e.g. "SELECT * FROM Account" gives "Account".
                 string[] arrnew = k.Split(' ');
                 Console.WriteLine("Extracting " + arrnew[3] + " Table please wait....");
-                var query = string.Format(k);
+                var query = k;
                 abc.ProcessQuery(query);
                 abc.extract(arrnew[3]);
             }
@@ -64,11 +64,10 @@ namespace GLExtract
                 StreamWriter myBuffer = new StreamWriter(@"c:\QBDumps\" + l + ".csv", false);
                 for (int i = 0; i < myTable.Columns.Count; i++)
                 {
-                    // The header separator is ", " while data rows use "," alone.
                     myBuffer.Write(myTable.Columns[i]);
                     Console.WriteLine("[" + i + "]" + myTable.Columns[i]);
                     if (i < myTable.Columns.Count - 1)
-                        myBuffer.Write(", ");
+                        myBuffer.Write(",");
                 }
 
                 foreach (DataRow row in myTable.Rows)
@@ -85,11 +84,11 @@ namespace GLExtract
                         if (!Convert.IsDBNull(row[i].ToString().TrimEnd('\r', '\n')) || !Convert.IsDBNull(row[i].ToString().TrimStart('\r', '\n')))
                         {
                             var columnvalue = col;
-                            // Only values containing a comma are quoted; embedded quote characters
-                            // are written as they are.
-                            if (columnvalue.Contains(","))
+                            // Values containing a comma, a quote or a CR are quoted, with embedded
+                            // quote characters doubled.
+                            if (columnvalue.Contains(",") || columnvalue.Contains("\"") || columnvalue.Contains("\r"))
                             {
-                                columnvalue = string.Format("\"{0}\"", col);
+                                columnvalue = string.Format("\"{0}\"", col.Replace("\"", "\"\""));
                                 myBuffer.Write(columnvalue);
                             }
                             else

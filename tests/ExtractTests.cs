@@ -23,11 +23,20 @@ namespace GLExtract.Tests
         {
             var dir = Directory.CreateTempSubdirectory().FullName;
             Run(dir, "SELECT * FROM Account\nSELECT * FROM Customer\n");
-            Assert.Equal("ListID, FullName, AccountType, Balance\n80000001,Checking,Bank,1250.5\n" +
-                "80000002,\"Rent, Office\",Expense,300\n80000003,SalesIncome,Income,",
+            Assert.Equal("ListID,FullName,AccountType,Balance\n80000001,Checking,Bank,1250.5\n" +
+                "80000002,\"Rent, Office\",Expense,300\n80000003,SalesIncome,Income,\n" +
+                "80000004,\"Petty \"\"Cash\"\"\r\nDrawer\",Bank,20",
                 File.ReadAllText(Path.Combine(dir, @"c:\QBDumps\Account.csv")));
-            Assert.Equal("ListID, Name\nC1,Abercrombie\nC2,Baker",
+            Assert.Equal("ListID,Name\nC1,Abercrombie\nC2,Baker",
                 File.ReadAllText(Path.Combine(dir, @"c:\QBDumps\Customer.csv")));
+        }
+
+        [Fact]
+        public void QueryWithOdbcEscapeRuns()
+        {
+            var dir = Directory.CreateTempSubdirectory().FullName;
+            Run(dir, "SELECT * FROM Customer WHERE {fn LENGTH(Name)} = 5\n");
+            Assert.Equal("ListID,Name\nC2,Baker", File.ReadAllText(Path.Combine(dir, @"c:\QBDumps\Customer.csv")));
         }
 
         [Fact]
