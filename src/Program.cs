@@ -35,7 +35,7 @@ namespace GLExtract
 
         public void Setconnection()
         {
-            _cn = new OdbcConnection(string.Format("DSN=QBDEMO"));
+            _cn = new OdbcConnection("DSN=QBDEMO");
             _cn.ConnectionTimeout = 60;
 
             _cn.Open();
