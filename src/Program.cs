@@ -44,7 +44,6 @@ namespace GLExtract
         private void ProcessQuery(string query)
         {
             OdbcCommand cmd = new OdbcCommand(query, _cn);
-            DataSet dataset = new DataSet();
             OdbcDataReader dr = cmd.ExecuteReader();
             // With no rows the table stays without columns, so extract reports no data and writes
             // no file.
