@@ -27,8 +27,7 @@ namespace GLExtract
                 // names the table and the CSV file, e.g. "SELECT * FROM Account" gives "Account".
                 string[] arrnew = k.Split(' ');
                 Console.WriteLine("Extracting " + arrnew[3] + " Table please wait....");
-                var query = k;
-                abc.ProcessQuery(query);
+                abc.ProcessQuery(k);
                 abc.extract(arrnew[3]);
             }
         }
